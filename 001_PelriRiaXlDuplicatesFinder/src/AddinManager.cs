@@ -9,7 +9,9 @@ namespace PelriRia.XlDuplicatesFinder
     using System.Threading;
     using System.Windows.Forms;
 
-    using Excel;
+    using Microsoft.Office.Interop.Excel;
+    using Excel = Microsoft.Office.Interop.Excel;
+    using Office = Microsoft.Office.Core;
     using Extensibility;
 
     using PelriRia.Dialogs;
@@ -194,7 +196,7 @@ namespace PelriRia.XlDuplicatesFinder
                     return;
                 UserSettings.Current.Notation = AddinManager.CurrentApplication.ReferenceStyle;
                 UserSettings.Current.ProcessingType = Processing.Column;
-                Range rangeEdticColum = DuplicatesFinder.PreProcessSelection(AddinManager.CurrentApplication);
+                Range rangeEdticColum = DuplicatesProcessor.PreProcessSelection(AddinManager.CurrentApplication);
                 // A null result from PreProcessSelection ends the command without a message.
                 if (rangeEdticColum == null)
                     return;
@@ -229,7 +231,7 @@ namespace PelriRia.XlDuplicatesFinder
                     return;
                 UserSettings.Current.Notation = AddinManager.CurrentApplication.ReferenceStyle;
                 UserSettings.Current.ProcessingType = Processing.Row;
-                Range rangeEdticString = DuplicatesFinder.PreProcessSelection(AddinManager.CurrentApplication);
+                Range rangeEdticString = DuplicatesProcessor.PreProcessSelection(AddinManager.CurrentApplication);
                 if (rangeEdticString == null)
                     return;
                 rangeEdticString.Select();
@@ -304,14 +306,15 @@ namespace PelriRia.XlDuplicatesFinder
 
         /// <summary>
         /// Any help window started earlier is killed first, so at most one stays open. Help opens
-        /// the .chm through its file association, while ShowHelp passes a page to hh.exe.
+        /// the .chm in hh.exe, and ShowHelp passes a page of it to hh.exe.
         /// </summary>
         public static void Help()
         {
             if (process != null && !process.HasExited)
                 process.Kill();
             process = new Process();
-            process.StartInfo.FileName = AddinManager.GetHelpFilePath();
+            process.StartInfo.FileName = "hh.exe";
+            process.StartInfo.Arguments = AddinManager.GetHelpFilePath();
             process.Start();
         }
 
@@ -343,7 +346,7 @@ namespace PelriRia.XlDuplicatesFinder
 
         public static void Homepage()
         {
-            Process.Start(Resources.DuplicatesFinder.HomePageUrl);
+            Process.Start("explorer.exe", Resources.DuplicatesFinder.HomePageUrl);
         }
 
         public static void License()

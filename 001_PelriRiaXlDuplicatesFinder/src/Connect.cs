@@ -4,7 +4,7 @@ using PelriRia.Licensing;
 using DuplicatesFinderShimLib;
 using System.Windows.Forms;
 using PelriRia.Tools;
-using Excel;
+using Excel = Microsoft.Office.Interop.Excel;
 using System.Globalization;
 using System.Threading;
 using PelriRia.XlDuplicatesFinder.Resources;

@@ -8,7 +8,7 @@ namespace PelriRia.XlDuplicatesFinder {
     /// <summary>
     /// Finds duplicate rows or columns in the active sheet and applies the chosen action to them.
     /// </summary>
-    public class DuplicatesFinder {
+    public class DuplicatesProcessor {
         /// <summary>
         /// Picks the range to work on: the selection clipped to the used range. If they do not
         /// overlap, or only one cell is selected, the whole used range is used instead. Returns
@@ -58,7 +58,7 @@ namespace PelriRia.XlDuplicatesFinder {
                 if (form.DialogResult == DialogResult.Cancel) {
                     return null;
                 }
-                if (form.PreProcessingType == PreProcessDialog.UsedRange) {
+                if (form.PreProcessingType == PreProcessing.Expand) {
                     // Keeps the chosen rows but stretches them across all used columns.
                     Excel.Range cell = (Excel.Range)worksheet.Cells[numArray[0, 0], numArray2[0, 1]];
                     Excel.Range range3 = (Excel.Range)worksheet.Cells[numArray[1, 0], numArray2[1, 1]];
@@ -81,7 +81,7 @@ namespace PelriRia.XlDuplicatesFinder {
                 if (form.DialogResult == DialogResult.Cancel) {
                     return null;
                 }
-                if (form.PreProcessingType == PreProcessDialog.UsedRange) {
+                if (form.PreProcessingType == PreProcessing.Expand) {
                     // Keeps the chosen columns but stretches them down all used rows.
                     Excel.Range cell = (Excel.Range)worksheet.Cells[numArray2[0, 0], numArray[0, 1]];
                     Excel.Range range3 = (Excel.Range)worksheet.Cells[numArray2[1, 0], numArray[1, 1]];

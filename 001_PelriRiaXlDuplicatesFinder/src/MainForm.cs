@@ -413,7 +413,7 @@ namespace PelriRia.XlDuplicatesFinder
 
             // The header caption holds a "${row}" placeholder, filled with the word for a row or a
             // column depending on the processing type.
-            if (us.ProcessingType == Processing.Rows)
+            if (us.ProcessingType == Processing.Row)
             {
                 HasHeader.Text = HasHeader.Text.Replace("${row}", DuplicatesFinder.RepRow);
             }

@@ -3,7 +3,8 @@ namespace PelriRia.Tools.ExcelInvoke
     using System;
     using System.Collections;
     using System.Runtime.InteropServices;
-    using Excel;
+    using Microsoft.Office.Interop.Excel;
+    using Excel = Microsoft.Office.Interop.Excel;
 
     /// <summary>
     /// Wraps one Excel range and owns its COM reference; each property that returns a Range or

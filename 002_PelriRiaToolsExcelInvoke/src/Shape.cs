@@ -2,7 +2,7 @@ namespace PelriRia.Tools.ExcelInvoke
 {
     using System;
     using System.Runtime.InteropServices;
-    using Excel;
+    using Excel = Microsoft.Office.Interop.Excel;
 
     /// <summary>
     /// Wraps one Excel shape and owns its COM reference; dispose it to release the reference.

@@ -5,6 +5,7 @@ using ToolTip = System.Windows.Forms.ToolTip;
 
 namespace PelriRia.XlDuplicatesFinder.Controls
 {
+    public partial class SuperToolTip {
     /// <summary>
     /// List of color themes for a superTooltip
     /// </summary>
@@ -29,5 +30,6 @@ namespace PelriRia.XlDuplicatesFinder.Controls
         /// XP Silver Style
         /// </summary>
         XPSilver
+    }
     }
 }

@@ -1,0 +1,47 @@
+// Stand-in for the COM add-in interfaces (Extensibility), the ribbon's callback interfaces (as the
+// add-in's shim library names them) and OLE's picture interface (stdole), used because Office
+// can't run here.
+namespace Extensibility
+{
+    using System;
+
+    public enum ext_ConnectMode { ext_cm_AfterStartup = 0, ext_cm_Startup = 1, ext_cm_External = 2, ext_cm_CommandLine = 3 }
+
+    public enum ext_DisconnectMode { ext_dm_HostShutdown = 0, ext_dm_UserClosed = 1 }
+
+    public interface IDTExtensibility2
+    {
+        void OnConnection(object Application, ext_ConnectMode ConnectMode, object AddInInst, ref Array custom);
+        void OnDisconnection(ext_DisconnectMode RemoveMode, ref Array custom);
+        void OnAddInsUpdate(ref Array custom);
+        void OnStartupComplete(ref Array custom);
+        void OnBeginShutdown(ref Array custom);
+    }
+}
+
+namespace DuplicatesFinderShimLib
+{
+    public interface IRibbonExtensibility
+    {
+        string GetCustomUI(string RibbonID);
+    }
+
+    public interface IRibbonControl
+    {
+        string Id { get; }
+        string Tag { get; }
+    }
+
+    public interface IRibbonUI
+    {
+        void Invalidate();
+        void InvalidateControl(string ControlID);
+    }
+}
+
+namespace stdole
+{
+    public interface IPictureDisp
+    {
+    }
+}
