@@ -153,7 +153,7 @@ namespace PelriRia.XlDuplicatesFinder {
 
         private void listTarget_RetrieveVirtualItem(object sender, RetrieveVirtualItemEventArgs e) {
             string text="";
-            if (this.ProcessType == Processing.Column) {
+            if (this.ProcessType == Processing.Row) {
                 // In A1 notation the column number is shown as a letter name, for example 3 as C;
                 // otherwise the bare number is shown.
                 if (UserSettings.Current.Notation == Excel.XlReferenceStyle.xlA1) {
@@ -169,7 +169,7 @@ namespace PelriRia.XlDuplicatesFinder {
 
         private void listSource_RetrieveVirtualItem(object sender, RetrieveVirtualItemEventArgs e) {
             string text="";
-            if (this.ProcessType == Processing.Column) {
+            if (this.ProcessType == Processing.Row) {
                 if (UserSettings.Current.Notation == Excel.XlReferenceStyle.xlA1) {
                     text = DuplicatesFinder.Column + " " + A1ColumnName.GetName(this.Source[e.ItemIndex]);
                     

@@ -53,13 +53,13 @@ namespace PelriRia.XlDuplicatesFinder
             button.TabIndex = 0;
             button.Text = DuplicatesFinder.ProcessStop;
             button.Click += new EventHandler(button_Click);
-            // No close box: the button stops the work, and closes the dialog once it is over.
-            ControlBox = false;
             AutoScaleDimensions = new SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(364, 147);
             Controls.AddRange(new Control[] { labelStatus, progressBar, labelFound, labelProcessed, button });
             FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterScreen;
             Text = DuplicatesFinder.ProcessTitle;
@@ -70,7 +70,7 @@ namespace PelriRia.XlDuplicatesFinder
 
         /// <summary>
         /// The work runs here; the processor's DoEvents calls keep the dialog live, so Stop is
-        /// read between items.
+        /// read between items. A close during the work takes effect once the work is over.
         /// </summary>
         private void ProcessStatusForm_Shown(object sender, EventArgs e)
         {
