@@ -204,7 +204,6 @@ namespace PelriRia.XlDuplicatesFinder
             this.mapiHelpProvider.SetShowHelp(this.buttonCancel, ((bool)(resources.GetObject("buttonCancel.ShowHelp"))));
             this.buttonCancel.UseVisualStyleBackColor = true;
             // buttonOK
-            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.mapiHelpProvider.SetHelpString(this.buttonOK, resources.GetString("buttonOK.HelpString"));
             resources.ApplyResources(this.buttonOK, "buttonOK");
             this.buttonOK.Name = "buttonOK";
@@ -560,8 +559,8 @@ namespace PelriRia.XlDuplicatesFinder
         }
 
         /// <summary>
-        /// Setting DialogResult to None keeps the dialog open even though buttonOK carries
-        /// DialogResult.OK, so the user can correct the input.
+        /// DialogResult is set to OK only once the input passes; a refused input leaves it None and
+        /// keeps the dialog open, so the user can correct the input.
         /// </summary>
         private void buttonOK_Click(object sender, EventArgs e)
         {

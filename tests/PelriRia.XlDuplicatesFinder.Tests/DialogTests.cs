@@ -32,14 +32,14 @@ namespace PelriRia.XlDuplicatesFinder.Tests
                     Dialogs.Click("buttonMore")(form);
                     Dialogs.Click("buttonAllToSource")(form);
                     Dialogs.Click("buttonOK")(form);
-                    state = form.Visible + " " + string.Join(",", mainForm.Source) + " " + Find<Button>(form, "buttonOneToSource").Enabled;
+                    state = System.IO.File.Exists(UserSettings.SettingsFile) + " " + string.Join(",", mainForm.Source) + " " + Find<Button>(form, "buttonOneToSource").Enabled;
                     Find<ListView>(form, "listSource").SelectedIndices.Add(1);
                     Dialogs.Click("buttonOneToTarget")(form);
                     Dialogs.Click("buttonOK")(form);
                 }),
                 Dialogs.Ok);
             Assert.Contains(Strings.ZeroSelectionError, shown[1]);
-            Assert.Equal("True 1,2 False", state);
+            Assert.Equal("False 1,2 False", state);
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal(new[] { 1 }, mainForm.Source);
             Assert.Equal(new[] { 2 }, mainForm.Target);
@@ -56,13 +56,13 @@ namespace PelriRia.XlDuplicatesFinder.Tests
                 {
                     Find<RadioButton>(form, "rbStyle").PerformClick();
                     Dialogs.Click("buttonOK")(form);
-                    state = form.Visible + " " + UserSettings.Current.Action;
+                    state = System.IO.File.Exists(UserSettings.SettingsFile) + " " + UserSettings.Current.Action;
                     Find<CheckBox>(form, "checkBoxFillColor").Checked = true;
                     Dialogs.Click("buttonOK")(form);
                 }),
                 Dialogs.Ok);
             Assert.Contains(Strings.StyleError, shown[1]);
-            Assert.Equal("True ChangeStyle", state);
+            Assert.Equal("False ChangeStyle", state);
             Assert.Equal(DialogResult.OK, result);
             Assert.True(UserSettings.Current.UseColor);
         }

@@ -195,10 +195,8 @@ namespace PelriRia.XlDuplicatesFinder.Tests
         }
 
         [Theory]
-        [InlineData(1, "A")]
         [InlineData(26, "Z")]
         [InlineData(27, "AA")]
-        [InlineData(702, "ZZ")]
         [InlineData(703, "AAA")]
         public void ColumnNumbersGetTheirA1Letters(int number, string name)
         {

@@ -92,7 +92,7 @@ namespace PelriRia.TrialWizards
 
         private void buttonBuy_Click(object sender, EventArgs e)
         {
-            Process.Start(DuplicatesFinder.PurchaseUrl);
+            Process.Start("explorer.exe", DuplicatesFinder.PurchaseUrl);
         }
 
         /// <summary>
