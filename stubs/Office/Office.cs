@@ -127,7 +127,6 @@ namespace Microsoft.Office.Core
             control.owner = this;
             control.Type = type;
             control.Id = A1.Given(Id) ? Convert.ToInt32(Id) : 1;
-            control.Parameter = A1.Given(Parameter) ? (string)Parameter : "";
             controls.Insert(A1.Given(Before) ? Convert.ToInt32(Before) - 1 : controls.Count, control);
             return control;
         }
@@ -166,13 +165,10 @@ namespace Microsoft.Office.Core
 
         public MsoControlType Type { get; internal set; }
         public int Id { get; internal set; }
-        public string Parameter { get; set; }
         public string Caption { get; set; } = "";
         public string Tag { get; set; } = "";
-        public string TooltipText { get; set; } = "";
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
-        public bool BeginGroup { get; set; }
 
         public void Delete([Optional] object Temporary)
         {

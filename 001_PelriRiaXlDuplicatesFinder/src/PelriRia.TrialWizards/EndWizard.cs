@@ -2,8 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using PelriRia.Dialogs;
 using PelriRia.Licensing;
+using PelriRia.XlDuplicatesFinder;
 using PelriRia.XlDuplicatesFinder.Resources;
 
 namespace PelriRia.TrialWizards
@@ -100,17 +100,9 @@ namespace PelriRia.TrialWizards
         /// </summary>
         private void buttonRegister_Click(object sender, EventArgs e)
         {
-            using (Registration registration = new Registration())
-            {
-                registration.HelpClick += new EventHandler(registration_HelpClick);
-                if (registration.ShowDialog(this) == DialogResult.OK)
-                    Close();
-            }
-        }
-
-        private void registration_HelpClick(object sender, EventArgs e)
-        {
-            PelriRia.XlDuplicatesFinder.AddinManager.RegistrationHelp();
+            AddinManager.Register();
+            if (AddinManager.IsRegistred)
+                Close();
         }
     }
 }
