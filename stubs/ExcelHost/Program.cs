@@ -15,6 +15,7 @@ namespace ExcelHost
     using System.IO;
     using System.Linq;
     using System.Reflection;
+    using System.Text;
     using System.Xml.Linq;
     using DuplicatesFinderShimLib;
     using Extensibility;
@@ -30,6 +31,9 @@ namespace ExcelHost
         [STAThread]
         private static int Main(string[] args)
         {
+            // UTF-8 whatever the locale: where the user's locale is not generated, Mono's console
+            // falls back to ASCII and the Russian labels would print as question marks.
+            Console.OutputEncoding = new UTF8Encoding(false);
             var options = new Dictionary<string, string>();
             var rest = new List<string>();
             for (int i = 0; i < args.Length; i++)

@@ -86,19 +86,23 @@ namespace PelriRia.XlDuplicatesFinder.Forms
             panelButtons.TabIndex = 0;
             buttonTrial.AutoSize = true;
             buttonTrial.MinimumSize = new Size(75, 25);
+            buttonTrial.TabIndex = 0;
             buttonTrial.Text = DuplicatesFinder.WizardStartTrial;
             buttonTrial.Click += new EventHandler(buttonTrial_Click);
             buttonRegister.AutoSize = true;
             buttonRegister.MinimumSize = new Size(75, 25);
+            buttonRegister.TabIndex = 1;
             buttonRegister.Text = DuplicatesFinder.RegisterButton;
             buttonRegister.Click += new EventHandler(buttonRegister_Click);
             buttonHelp.AutoSize = true;
             buttonHelp.MinimumSize = new Size(75, 25);
+            buttonHelp.TabIndex = 2;
             buttonHelp.Text = DuplicatesFinder.Help;
             buttonHelp.Click += new EventHandler(buttonHelp_Click);
             buttonClose.AutoSize = true;
             buttonClose.DialogResult = DialogResult.Cancel;
             buttonClose.MinimumSize = new Size(75, 25);
+            buttonClose.TabIndex = 3;
             buttonClose.Text = DuplicatesFinder.ButtonClose;
             AcceptButton = buttonTrial;
             CancelButton = buttonClose;
@@ -138,7 +142,7 @@ namespace PelriRia.XlDuplicatesFinder.Forms
         {
             using (Registration registration = new Registration())
             {
-                registration.HelpClick += new EventHandler(buttonHelp_Click);
+                registration.HelpClick += delegate { AddinManager.RegistrationHelp(); };
                 if (registration.ShowDialog(this) == DialogResult.OK)
                     Close();
             }
