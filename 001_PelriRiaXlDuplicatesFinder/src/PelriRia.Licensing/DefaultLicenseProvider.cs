@@ -4,7 +4,8 @@ namespace PelriRia.Licensing
 
     /// <summary>
     /// The product's licence data. ProductKey names the registry key of the licence store; Keys
-    /// holds the valid registration codes, separated by commas, semicolons or white space.
+    /// holds the valid registration codes, separated by commas, semicolons or white space. The
+    /// other arguments are taken as Connect passes them; nothing reads them.
     /// </summary>
     public class DefaultLicenseProvider
     {
@@ -12,25 +13,13 @@ namespace PelriRia.Licensing
         {
             ProductName = productName;
             ProductKey = productKey;
-            AppMenu = appMenu;
-            UsageLog = usageLog;
-            Version = version;
             TrialPeriod = trialPeriod;
             Keys = keys;
-            ReleaseDate = releaseDate;
-            ProductUrl = productUrl;
-            PurchaseUrl = purchaseUrl;
         }
 
         public string ProductName { get; private set; }
         public string ProductKey { get; private set; }
-        public Guid AppMenu { get; private set; }
-        public Guid UsageLog { get; private set; }
-        public string Version { get; private set; }
         public int TrialPeriod { get; private set; }
         public string Keys { get; private set; }
-        public DateTime ReleaseDate { get; private set; }
-        public string ProductUrl { get; private set; }
-        public string PurchaseUrl { get; private set; }
     }
 }

@@ -27,16 +27,6 @@ namespace PelriRia.Licensing
             get { return _provider.ProductName; }
         }
 
-        public static string ProductUrl
-        {
-            get { return _provider.ProductUrl; }
-        }
-
-        public static string PurchaseUrl
-        {
-            get { return _provider.PurchaseUrl; }
-        }
-
         private static string StorePath
         {
             get { return @"Software\" + _provider.ProductKey; }
