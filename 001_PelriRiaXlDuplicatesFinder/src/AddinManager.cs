@@ -166,11 +166,15 @@ namespace PelriRia.XlDuplicatesFinder
                 rusBtn = null;
                 engBtn = null;
 
-                CmdBar.Visible = false;
-                CmdBar.Delete();
+                if (CmdBar != null)
+                {
+                    CmdBar.Visible = false;
+                    CmdBar.Delete();
+                }
                 CmdBar = null;
-                processRowBtn.Delete(true);
-                processColumnBtn.Delete(true);
+                // The buttons go with their bar, and their references were dropped above.
+                processRowBtn?.Delete(true);
+                processColumnBtn?.Delete(true);
                 processRowBtn = null;
                 processColumnBtn = null;
 

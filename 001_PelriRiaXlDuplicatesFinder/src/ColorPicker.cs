@@ -136,6 +136,8 @@ namespace PelriRia.XlDuplicatesFinder
 		{
 			if (disposing && components != null)
 				components.Dispose();
+			if (disposing)
+				toolTip.Dispose();
 			base.Dispose(disposing);
 		}
 

@@ -170,47 +170,48 @@ namespace PelriRia.XlDuplicatesFinder
 
         public IPictureDisp GetImage(IRibbonControl control)
         {
-            // Each image callback builds a new bitmap on every call.
-            Bitmap bmp = DuplicatesFinder.duplicates.ToBitmap();
-            return CustomAxHost.GetIPictureDispFromImage(bmp);
+            // Each image callback builds a new bitmap on every call; the picture is a copy, so the
+            // bitmap is released once it is made.
+            using (Bitmap bmp = DuplicatesFinder.duplicates.ToBitmap())
+                return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetImageLanguageSwitch(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.language);
-            Icon testIcon = mIcons.BuildIcon(1);
-            Bitmap bmp = testIcon.ToBitmap();
-            return CustomAxHost.GetIPictureDispFromImage(bmp);
+            using (Icon testIcon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = testIcon.ToBitmap())
+                return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetHelpImage(IRibbonControl control)
         {
-            Bitmap bmp = DuplicatesFinder.help1.ToBitmap();
-            return CustomAxHost.GetIPictureDispFromImage(bmp);
+            using (Bitmap bmp = DuplicatesFinder.help1.ToBitmap())
+                return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetHomepageImage(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.web_page);
-            Icon testIcon = mIcons.BuildIcon(1);
-            Bitmap bmp = testIcon.ToBitmap();
-            return CustomAxHost.GetIPictureDispFromImage(bmp);
+            using (Icon testIcon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = testIcon.ToBitmap())
+                return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetRegistrationImage(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.register1);
-            Icon testIcon = mIcons.BuildIcon(1);
-            Bitmap bmp = testIcon.ToBitmap();
-            return CustomAxHost.GetIPictureDispFromImage(bmp);
+            using (Icon testIcon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = testIcon.ToBitmap())
+                return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetLicenseImage(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.license_agreement);
-            Icon testIcon = mIcons.BuildIcon(1);
-            Bitmap bmp = testIcon.ToBitmap();
-            return CustomAxHost.GetIPictureDispFromImage(bmp);
+            using (Icon testIcon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = testIcon.ToBitmap())
+                return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public bool GetRegistrationVisible(IRibbonControl control)

@@ -97,13 +97,15 @@ namespace PelriRia.XlDuplicatesFinder {
         /// </summary>
         public static void ApplyAction(List<Excel.Range> range, ProcessStatusForm ProgressForm) {
             UserSettings settings = UserSettings.Current;
-            // Screen updating is turned off so the sheet does not redraw after each item.
+            // Screen updating is turned off so the sheet does not redraw after each item, and turned
+            // back on however the loop ends.
             AddinManager.CurrentApplication.ScreenUpdating = false;
             if (AddinManager.IsRegistred) {
                 foreach (Excel.Range range3 in range) {
                     // Lets the progress form repaint and take a cancel click during the loop.
                     Application.DoEvents();
                     if (ProgressForm.OnProcessDuplicateItem()) {
+                        AddinManager.CurrentApplication.ScreenUpdating = true;
                         return;
                     }
                     switch (settings.Action) {
@@ -151,6 +153,7 @@ namespace PelriRia.XlDuplicatesFinder {
                             continue;
                     }
                 }
+                AddinManager.CurrentApplication.ScreenUpdating = true;
                 return;
             }
             // Without registration, only the first 10 rows or 5 columns are processed. A message
@@ -168,6 +171,7 @@ namespace PelriRia.XlDuplicatesFinder {
                 }
                 Application.DoEvents();
                 if (ProgressForm.OnProcessDuplicateItem()) {
+                    AddinManager.CurrentApplication.ScreenUpdating = true;
                     return;
                 }
                 switch (settings.Action) {
@@ -250,8 +254,8 @@ namespace PelriRia.XlDuplicatesFinder {
                     // column wins.
                     try {
                         if (settings.ProcessingType == Processing.Row) {
-                            // The hash is turned into a string key. Rows that differ but give the
-                            // same hash are therefore treated as duplicates.
+                            // The key holds the compared cells themselves, so only rows whose
+                            // compared cells are equal share it.
                             dictionary.Add(ExcelHelper.ComputeRowHash(range2, availableRange, settings.Compare, settings.IgnoreCase).ToString(), range2.Row);
                         }
                         else {

@@ -50,10 +50,10 @@ namespace PelriRia.XlDuplicatesFinder {
         }
   
         private void buttonAllToTarget_Click(object sender, EventArgs e) {
-            // Clearing the list view items has no effect in virtual mode; the displayed rows come
-            // from VirtualListSize, which is set below.
+            // A virtual list view's items can't be changed; the displayed rows come from
+            // VirtualListSize, which empties the source view here and is set again below.
             this.Target.AddRange(Source);
-            listSource.Items.Clear();
+            listSource.VirtualListSize = 0;
             this.Source.Clear();
 
             // Sorting keeps Target ascending after appending; the Source sort is a no-op since the

@@ -336,7 +336,8 @@ namespace PelriRia.XlDuplicatesFinder
         /// <param name="text">Blank</param>
         public void SetHelpText(Control control, string text)
         {
-            // Unlike titles, null and empty texts are stored as entries here.
+            // Unlike titles, empty texts are stored as entries here; a null text counts as empty.
+            text = text == null ? string.Empty : text;
             if (this.Texts.Contains(control) == true)
             {
                 this.Texts[control] = text;

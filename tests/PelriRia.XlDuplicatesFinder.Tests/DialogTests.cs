@@ -33,13 +33,16 @@ namespace PelriRia.XlDuplicatesFinder.Tests
                     Dialogs.Click("buttonAllToSource")(form);
                     Dialogs.Click("buttonOK")(form);
                     state = System.IO.File.Exists(UserSettings.SettingsFile) + " " + string.Join(",", mainForm.Source) + " " + Find<Button>(form, "buttonOneToSource").Enabled;
+                    Dialogs.Click("buttonAllToTarget")(form);
+                    state += " " + string.Join(",", mainForm.Target) + " " + mainForm.Source.Count;
+                    Dialogs.Click("buttonAllToSource")(form);
                     Find<ListView>(form, "listSource").SelectedIndices.Add(1);
                     Dialogs.Click("buttonOneToTarget")(form);
                     Dialogs.Click("buttonOK")(form);
                 }),
                 Dialogs.Ok);
             Assert.Contains(Strings.ZeroSelectionError, shown[1]);
-            Assert.Equal("False 1,2 False", state);
+            Assert.Equal("False 1,2 False 1,2 0", state);
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal(new[] { 1 }, mainForm.Source);
             Assert.Equal(new[] { 2 }, mainForm.Target);

@@ -157,6 +157,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             AddinManager.IsRegistred = true;
             var app = Sheet.Open(Enumerable.Repeat("a", 13).ToArray());
             Assert.Empty(Apply(app, Processing.Row, Action.Hide));
+            Assert.True(app.ScreenUpdating);
             Assert.Equal(Enumerable.Range(2, 12), Enumerable.Range(1, 13).Where(r => ((Excel.Range)Sheet.Active(app).Cells[r, 1]).RowHeight.Equals(0.0)));
         }
 

@@ -54,6 +54,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.True(connect.GetRegistrationVisible(new RibbonControl("Register")));
 
             Disconnect(connect);
+            Assert.False(AddinManager.IsConnected);
             Assert.Null(AddinManager.MainRibbon);
             Assert.Null(AddinManager.CurrentApplication);
         }
@@ -276,6 +277,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             bar.Left = 30;
             bar.RowIndex = 3;
             Disconnect(connect);
+            Assert.False(AddinManager.IsConnected);
             Assert.DoesNotContain(app.CommandBars.Cast<Office.CommandBar>(), b => b.Name == "Remove Duplicates");
             NextStart();
             Excel.Application next = Sheet.Open("a,1");
@@ -300,6 +302,12 @@ namespace PelriRia.XlDuplicatesFinder.Tests
                 Assert.Equal("", provider.GetHelpString(button));
                 Assert.Equal(Strings.Help, provider.SuperToolTip.GetToolTipTitle(button));
                 Assert.Equal(new ComponentResourceManager(typeof(MainForm)).GetString("buttonOK.HelpString"), provider.SuperToolTip.GetToolTipText(button));
+                // A null text falls back to the plain help string, and a null tip text reads as empty.
+                provider.SetHelpText(button, null);
+                provider.GetHelpString(button);
+                Assert.Equal(new ComponentResourceManager(typeof(MainForm)).GetString("buttonOK.HelpString"), provider.SuperToolTip.GetToolTipText(button));
+                provider.SuperToolTip.SetToolTipText(button, null);
+                Assert.Equal("", provider.SuperToolTip.GetToolTipText(button));
             }
         }
 

@@ -93,6 +93,7 @@ namespace PelriRia.XlDuplicatesFinder.Controls
         }
         public void SetToolTipText(Control control, string text)
         {
+            if (text == null) text = "";
 
             if (Texts.Contains(control))
             {
@@ -241,7 +242,7 @@ namespace PelriRia.XlDuplicatesFinder.Controls
         {
             // A missing key, an inactive theme or an unknown colour name all fall back to
             // WindowsClassic.
-            RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\ThemeManager");// определяем активность темы
+            using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\ThemeManager"))// определяем активность темы
             if (rk != null) 
             {
                 if ("1" == (string)rk.GetValue("ThemeActive")) // если тема активна
