@@ -90,7 +90,7 @@ namespace PelriRia.XlDuplicatesFinder
             return TypeDescriptor.GetConverter(typeof(Font)).ConvertToInvariantString(font);
         }
 
-        public static Font DesirializeFont(string text)
+        public static Font DeserializeFont(string text)
         {
             return (Font)TypeDescriptor.GetConverter(typeof(Font)).ConvertFromInvariantString(text);
         }

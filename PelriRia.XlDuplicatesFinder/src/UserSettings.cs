@@ -314,7 +314,7 @@ namespace PelriRia.XlDuplicatesFinder {
                 return ExcelHelper.SerializeFont(this._rowFont);
             }
             set {
-                this._rowFont =ExcelHelper.DesirializeFont(value);
+                this._rowFont =ExcelHelper.DeserializeFont(value);
             }
         }
 
@@ -325,7 +325,7 @@ namespace PelriRia.XlDuplicatesFinder {
                 return ExcelHelper.SerializeFont(this._columnFont);
             }
             set {
-                this._columnFont = ExcelHelper.DesirializeFont(value);
+                this._columnFont = ExcelHelper.DeserializeFont(value);
             }
         }
 
