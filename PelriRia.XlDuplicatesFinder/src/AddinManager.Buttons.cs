@@ -27,8 +27,8 @@ namespace PelriRia.XlDuplicatesFinder
             helpMenu = AddControl<Office.CommandBarPopup>(CmdBar.Controls, Office.MsoControlType.msoControlPopup, Resources.DuplicatesFinder.Help, "RDE_helpmenu");
             helpBtn = AddControl<Office.CommandBarButton>(helpMenu.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.Help, "RDE_help");
             helpBtn.Click += helpBtn_Click;
-            lisenceBtn = AddControl<Office.CommandBarButton>(helpMenu.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.Lisence, "RDE_license");
-            lisenceBtn.Click += lisenceBtn_Click;
+            licenseBtn = AddControl<Office.CommandBarButton>(helpMenu.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.Lisence, "RDE_license");
+            licenseBtn.Click += licenseBtn_Click;
             homepageBtn = AddControl<Office.CommandBarButton>(helpMenu.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.Homepage, "RDE_homepage");
             homepageBtn.Click += homepageBtn_Click;
             registerBtn = AddControl<Office.CommandBarButton>(helpMenu.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.Register, "RDE_register");
@@ -40,9 +40,9 @@ namespace PelriRia.XlDuplicatesFinder
             // Both language buttons share one handler, which reads the language from the tag.
             languageBtn = AddControl<Office.CommandBarPopup>(CmdBar.Controls, Office.MsoControlType.msoControlPopup, Resources.DuplicatesFinder.Languages, "RDE_language");
             rusBtn = AddControl<Office.CommandBarButton>(languageBtn.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.Russian, "RDE_ru");
-            rusBtn.Click += rusBtn_Click;
+            rusBtn.Click += languageButton_Click;
             engBtn = AddControl<Office.CommandBarButton>(languageBtn.Controls, Office.MsoControlType.msoControlButton, Resources.DuplicatesFinder.English, "RDE_en");
-            engBtn.Click += rusBtn_Click;
+            engBtn.Click += languageButton_Click;
 
             CmdBar.Visible = settings.CommandBarVisible;
         }

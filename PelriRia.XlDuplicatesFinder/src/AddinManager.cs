@@ -39,7 +39,7 @@ namespace PelriRia.XlDuplicatesFinder
         static Office.CommandBarPopup helpMenu;
         static Office.CommandBarButton registerBtn;
         static Office.CommandBarButton aboutBtn;
-        static Office.CommandBarButton lisenceBtn;
+        static Office.CommandBarButton licenseBtn;
         static Office.CommandBarButton homepageBtn;
         static Office.CommandBarPopup languageBtn;
         static Office.CommandBarButton rusBtn;
@@ -75,7 +75,7 @@ namespace PelriRia.XlDuplicatesFinder
         {
             get
             {
-                return ((_Worksheet)((_Workbook)((_Application)AddinManager.CurrentApplication).ActiveWorkbook).ActiveSheet).UsedRange;
+                return ((_Worksheet)AddinManager.CurrentApplication.ActiveWorkbook.ActiveSheet).UsedRange;
             }
         }
 
@@ -160,7 +160,7 @@ namespace PelriRia.XlDuplicatesFinder
                 helpBtn = null;
                 registerBtn = null;
                 aboutBtn = null;
-                lisenceBtn = null;
+                licenseBtn = null;
                 homepageBtn = null;
                 languageBtn = null;
                 rusBtn = null;
@@ -200,16 +200,16 @@ namespace PelriRia.XlDuplicatesFinder
                     return;
                 UserSettings.Current.Notation = AddinManager.CurrentApplication.ReferenceStyle;
                 UserSettings.Current.ProcessingType = Processing.Column;
-                Range rangeEdticColum = DuplicatesProcessor.PreProcessSelection(AddinManager.CurrentApplication);
+                Range selection = DuplicatesProcessor.PreProcessSelection(AddinManager.CurrentApplication);
                 // A null result from PreProcessSelection ends the command without a message.
-                if (rangeEdticColum == null)
+                if (selection == null)
                     return;
-                rangeEdticColum.Select();
-                UserSettings.Current.Selection = rangeEdticColum;
+                selection.Select();
+                UserSettings.Current.Selection = selection;
                 // These are sheet row numbers, not positions in the selection: a selection of
                 // B3:D5 gives 3, 4, 5.
                 var rowsNumbers = new System.Collections.Generic.List<int>();
-                foreach (Range row in rangeEdticColum.Rows)
+                foreach (Range row in selection.Rows)
                     rowsNumbers.Add(row.Row);
                 var mainForm = new MainForm { Target = rowsNumbers };
                 if (mainForm.ShowDialog() != DialogResult.OK)
@@ -235,13 +235,13 @@ namespace PelriRia.XlDuplicatesFinder
                     return;
                 UserSettings.Current.Notation = AddinManager.CurrentApplication.ReferenceStyle;
                 UserSettings.Current.ProcessingType = Processing.Row;
-                Range rangeEdticString = DuplicatesProcessor.PreProcessSelection(AddinManager.CurrentApplication);
-                if (rangeEdticString == null)
+                Range selection = DuplicatesProcessor.PreProcessSelection(AddinManager.CurrentApplication);
+                if (selection == null)
                     return;
-                rangeEdticString.Select();
-                UserSettings.Current.Selection = rangeEdticString;
+                selection.Select();
+                UserSettings.Current.Selection = selection;
                 var colsNumbers = new System.Collections.Generic.List<int>();
-                foreach (Range col in rangeEdticString.Columns)
+                foreach (Range col in selection.Columns)
                     colsNumbers.Add(col.Column);
                 var mainForm = new MainForm { Target = colsNumbers };
                 if (mainForm.ShowDialog() != DialogResult.OK)
@@ -292,7 +292,7 @@ namespace PelriRia.XlDuplicatesFinder
                 try { AddinManager.MainRibbon.Invalidate(); }
                 catch { }
             }
-            ((Component)registration).Dispose();
+            registration.Dispose();
         }
 
         static void registration_HelpClick(object sender, EventArgs e)
@@ -305,7 +305,7 @@ namespace PelriRia.XlDuplicatesFinder
             SetThreadCulture();
             About about = new About();
             about.ShowDialog();
-            ((Control)about).Dispose();
+            about.Dispose();
         }
 
         /// <summary>
@@ -446,7 +446,7 @@ namespace PelriRia.XlDuplicatesFinder
                 endWizard.ShowDialog();
                 mlLicense = MlLicenseManager.LoadLicense();
                 if (mlLicense.LicenseType == LicenseType.Try)
-                    mlLicense = (MlLicense)null;               
+                    mlLicense = null;               
             }
             return mlLicense;
         }
@@ -490,7 +490,7 @@ namespace PelriRia.XlDuplicatesFinder
         }
 
 
-        private static void rusBtn_Click(Office.CommandBarButton Ctrl, ref bool CancelDefault)
+        private static void languageButton_Click(Office.CommandBarButton Ctrl, ref bool CancelDefault)
         {
             // The button's Tag is used as the language code.
             ChangeLanguage(Ctrl.Tag);
@@ -506,7 +506,7 @@ namespace PelriRia.XlDuplicatesFinder
             Help();
         }
 
-        private static void lisenceBtn_Click(Office.CommandBarButton Ctrl, ref bool CancelDefault)
+        private static void licenseBtn_Click(Office.CommandBarButton Ctrl, ref bool CancelDefault)
         {
             License();
         }

@@ -50,7 +50,7 @@ namespace PelriRia.XlDuplicatesFinder
             // Any failure during startup ends in a message box instead of reaching the host.
             try
             {
-                MlHelpProvider.SuperTootTipEnabled = true;
+                MlHelpProvider.SuperToolTipEnabled = true;
 
                 Guid GUID_APPMENU = new Guid("{9C35285C-FB5F-46e5-959C-FFC38274A09B}");
                 Guid GUID_USAGELOG = new Guid("{40A570D1-7F9A-485f-8773-3E610FFFDFA5}");
@@ -71,7 +71,7 @@ namespace PelriRia.XlDuplicatesFinder
 
                 // The host passes its application as a plain object, so it is cast to Excel's
                 // interface to read the version.
-                AddinManager.CurrentVersion = ((Excel._Application)(Excel.Application)Application).Version;
+                AddinManager.CurrentVersion = ((Excel.Application)Application).Version;
 
                 MlLicense license = AddinManager.GetLicense();
 
@@ -84,9 +84,9 @@ namespace PelriRia.XlDuplicatesFinder
                     AddinManager.Connect(Application);
                 }
             }
-            catch (Exception eignore)
+            catch (Exception ex)
             {
-                MessageBox.Show("Runtime error. " + eignore.Message, "Remove Duplicates from Excel", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Runtime error. " + ex.Message, "Remove Duplicates from Excel", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             
         }
@@ -179,8 +179,8 @@ namespace PelriRia.XlDuplicatesFinder
         public IPictureDisp GetImageLanguageSwitch(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.language);
-            using (Icon testIcon = mIcons.BuildIcon(1))
-            using (Bitmap bmp = testIcon.ToBitmap())
+            using (Icon icon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = icon.ToBitmap())
                 return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
@@ -193,24 +193,24 @@ namespace PelriRia.XlDuplicatesFinder
         public IPictureDisp GetHomepageImage(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.web_page);
-            using (Icon testIcon = mIcons.BuildIcon(1))
-            using (Bitmap bmp = testIcon.ToBitmap())
+            using (Icon icon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = icon.ToBitmap())
                 return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetRegistrationImage(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.register1);
-            using (Icon testIcon = mIcons.BuildIcon(1))
-            using (Bitmap bmp = testIcon.ToBitmap())
+            using (Icon icon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = icon.ToBitmap())
                 return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 
         public IPictureDisp GetLicenseImage(IRibbonControl control)
         {
             MultiIcon mIcons = new MultiIcon(DuplicatesFinder.license_agreement);
-            using (Icon testIcon = mIcons.BuildIcon(1))
-            using (Bitmap bmp = testIcon.ToBitmap())
+            using (Icon icon = mIcons.BuildIcon(1))
+            using (Bitmap bmp = icon.ToBitmap())
                 return CustomAxHost.GetIPictureDispFromImage(bmp);
         }
 

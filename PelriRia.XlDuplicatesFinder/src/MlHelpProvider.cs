@@ -177,7 +177,7 @@ namespace PelriRia.XlDuplicatesFinder
             }
 
             // This flag is static, so one setting applies to every provider instance.
-            if (SuperTootTipEnabled == true)
+            if (SuperToolTipEnabled == true)
             {
                 if (string.IsNullOrEmpty(this.GetHelpTitle(ctl)) == true)
                 {
@@ -352,7 +352,7 @@ namespace PelriRia.XlDuplicatesFinder
         /// Gets or sets the super mode
         /// </summary>
         [Category("PelriRia")]
-        public static bool SuperTootTipEnabled
+        public static bool SuperToolTipEnabled
         {
             get
             {
