@@ -187,7 +187,7 @@ namespace PelriRia.XlDuplicatesFinder
             Rectangle colorRect = new Rectangle(x + 3, y + 3, this.ColorButtonWidth - 10, this.ColorButtonHeight - 10);
             Rectangle border = new Rectangle(x, y, this.ColorButtonWidth - 4, this.ColorButtonHeight - 4);
             // This is true only when the swatch is both selected and under the pointer.
-            bool flag2 = selected ? hotTrack : false;
+            bool selectedAndHot = selected && hotTrack;
 			
             using (Brush colorColor = new SolidBrush(color))
             {
@@ -199,9 +199,9 @@ namespace PelriRia.XlDuplicatesFinder
                         {
                             using (Pen selectedBorder = new Pen(this.SelectedBorder))
                             {
-                                using (Pen border2 = new Pen(this.ButtonBorder))
+                                using (Pen buttonBorder = new Pen(this.ButtonBorder))
                                 {
-                                    if (flag2)
+                                    if (selectedAndHot)
                                     {
                                         graphics.FillRectangle(selectedHoverColor, border);
                                         graphics.DrawRectangle(selectedBorder, border);
@@ -217,7 +217,7 @@ namespace PelriRia.XlDuplicatesFinder
                                         graphics.DrawRectangle(selectedBorder, border);
                                     }
                                     graphics.FillRectangle(colorColor, colorRect);
-                                    graphics.DrawRectangle(border2, colorRect);
+                                    graphics.DrawRectangle(buttonBorder, colorRect);
                                 }
                             }
                         }

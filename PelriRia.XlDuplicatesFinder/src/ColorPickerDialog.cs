@@ -15,8 +15,8 @@ namespace PelriRia.XlDuplicatesFinder
 
         private System.Windows.Forms.Label label1;
         private ColorPicker colorPicker1;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button button2;
+        private System.Windows.Forms.Button buttonCancel;
+        private System.Windows.Forms.Button buttonOK;
         private System.Windows.Forms.Panel newColor;
         private System.Windows.Forms.Panel oldColor;
         private ToolTip toolTip;
@@ -43,8 +43,8 @@ namespace PelriRia.XlDuplicatesFinder
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ColorPickerDialog));
             this.label1 = new System.Windows.Forms.Label();
-            this.button1 = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
+            this.buttonCancel = new System.Windows.Forms.Button();
+            this.buttonOK = new System.Windows.Forms.Button();
             this.newColor = new System.Windows.Forms.Panel();
             this.oldColor = new System.Windows.Forms.Panel();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
@@ -56,20 +56,20 @@ namespace PelriRia.XlDuplicatesFinder
             resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
             // 
-            // button1
+            // buttonCancel
             // 
-            resources.ApplyResources(this.button1, "button1");
-            this.button1.Name = "button1";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            resources.ApplyResources(this.buttonCancel, "buttonCancel");
+            this.buttonCancel.Name = "buttonCancel";
+            this.buttonCancel.UseVisualStyleBackColor = true;
+            this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
             // 
-            // button2
+            // buttonOK
             // 
-            this.button2.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            resources.ApplyResources(this.button2, "button2");
-            this.button2.Name = "button2";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            resources.ApplyResources(this.buttonOK, "buttonOK");
+            this.buttonOK.Name = "buttonOK";
+            this.buttonOK.UseVisualStyleBackColor = true;
+            this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             // 
             // newColor
             // 
@@ -103,11 +103,11 @@ namespace PelriRia.XlDuplicatesFinder
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.button1;
+            this.CancelButton = this.buttonCancel;
             this.Controls.Add(this.oldColor);
             this.Controls.Add(this.newColor);
-            this.Controls.Add(this.button2);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.buttonOK);
+            this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.colorPicker1);
             this.Controls.Add(this.label1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -140,7 +140,7 @@ namespace PelriRia.XlDuplicatesFinder
             newColor.BackColor = colorPicker1.Color;
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonOK_Click(object sender, EventArgs e)
         {
             
             // SelectedColor changes only here, so closing any other way leaves the caller's colour
@@ -150,7 +150,7 @@ namespace PelriRia.XlDuplicatesFinder
             this.Close();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonCancel_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.Cancel;
             this.Close();

@@ -37,7 +37,7 @@ namespace PelriRia.XlDuplicatesFinder
         private HideSettings hideSettings;
         private StyleSettings styleSettings;
         private Button buttonMore;
-        private Button button1;
+        private Button buttonRegister;
         private MlHelpProvider mapiHelpProvider;
         private Panel panelOnDemand2;
         private PelriRia.XlDuplicatesFinder.Controls.CompareSettings compareSettings;
@@ -72,7 +72,7 @@ namespace PelriRia.XlDuplicatesFinder
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.pannelButton = new System.Windows.Forms.Panel();
             this.altTextButton = new PelriRia.Controls.AltTextButton();
-            this.button1 = new System.Windows.Forms.Button();
+            this.buttonRegister = new System.Windows.Forms.Button();
             this.buttonMore = new System.Windows.Forms.Button();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonOK = new System.Windows.Forms.Button();
@@ -117,7 +117,7 @@ namespace PelriRia.XlDuplicatesFinder
             this.HasHeader.Name = "HasHeader";
             this.mapiHelpProvider.SetShowHelp(this.HasHeader, ((bool)(resources.GetObject("HasHeader.ShowHelp"))));
             this.HasHeader.UseVisualStyleBackColor = true;
-            this.HasHeader.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.HasHeader.CheckedChanged += new System.EventHandler(this.HasHeader_CheckedChanged);
             // styleSettings
             resources.ApplyResources(this.styleSettings, "styleSettings");
             this.styleSettings.Name = "styleSettings";
@@ -163,7 +163,7 @@ namespace PelriRia.XlDuplicatesFinder
             this.groupBox1.TabStop = false;
             // pannelButton
             this.pannelButton.Controls.Add(this.altTextButton);
-            this.pannelButton.Controls.Add(this.button1);
+            this.pannelButton.Controls.Add(this.buttonRegister);
             this.pannelButton.Controls.Add(this.buttonMore);
             this.pannelButton.Controls.Add(this.buttonCancel);
             this.pannelButton.Controls.Add(this.buttonOK);
@@ -180,15 +180,15 @@ namespace PelriRia.XlDuplicatesFinder
             this.altTextButton.UseVisualStyleBackColor = true;
             this.altTextButton.ArrowClick += new System.EventHandler(this.altTextButton_ArrowClick);
             this.altTextButton.Click += new System.EventHandler(this.altTextButton_Click);
-            // button1
+            // buttonRegister
 
-            this.mapiHelpProvider.SetHelpImage(this.button1, ((System.Drawing.Image)(resources.GetObject("button1.HelpImage"))));
-            this.mapiHelpProvider.SetHelpString(this.button1, resources.GetString("button1.HelpString"));
-            resources.ApplyResources(this.button1, "button1");
-            this.button1.Name = "button1";
-            this.mapiHelpProvider.SetShowHelp(this.button1, ((bool)(resources.GetObject("button1.ShowHelp"))));
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.mapiHelpProvider.SetHelpImage(this.buttonRegister, ((System.Drawing.Image)(resources.GetObject("buttonRegister.HelpImage"))));
+            this.mapiHelpProvider.SetHelpString(this.buttonRegister, resources.GetString("buttonRegister.HelpString"));
+            resources.ApplyResources(this.buttonRegister, "buttonRegister");
+            this.buttonRegister.Name = "buttonRegister";
+            this.mapiHelpProvider.SetShowHelp(this.buttonRegister, ((bool)(resources.GetObject("buttonRegister.ShowHelp"))));
+            this.buttonRegister.UseVisualStyleBackColor = true;
+            this.buttonRegister.Click += new System.EventHandler(this.buttonRegister_Click);
             // buttonMore
             this.mapiHelpProvider.SetHelpString(this.buttonMore, resources.GetString("buttonMore.HelpString"));
             resources.ApplyResources(this.buttonMore, "buttonMore");
@@ -273,12 +273,12 @@ namespace PelriRia.XlDuplicatesFinder
             this.russainToolStripMenuItem.Name = "russainToolStripMenuItem";
             this.russainToolStripMenuItem.Tag = "ru";
             this.russainToolStripMenuItem.Text = PelriRia.XlDuplicatesFinder.Resources.DuplicatesFinder.Russian;
-            this.russainToolStripMenuItem.Click += new System.EventHandler(this.russainToolStripMenuItem_Click);
+            this.russainToolStripMenuItem.Click += new System.EventHandler(this.languageMenuItem_Click);
             // englishToolStripMenuItem
             resources.ApplyResources(this.englishToolStripMenuItem, "englishToolStripMenuItem");
             this.englishToolStripMenuItem.Name = "englishToolStripMenuItem";
             this.englishToolStripMenuItem.Tag = "en";
-            this.englishToolStripMenuItem.Click += new System.EventHandler(this.russainToolStripMenuItem_Click);
+            this.englishToolStripMenuItem.Click += new System.EventHandler(this.languageMenuItem_Click);
             // mapiHelpProvider
             resources.ApplyResources(this.mapiHelpProvider, "mapiHelpProvider");
             // MainForm
@@ -337,8 +337,7 @@ namespace PelriRia.XlDuplicatesFinder
         {
             get
             {
-                UserSettings us = UserSettings.Current;
-                return (us.ProcessingType);
+                return UserSettings.Current.ProcessingType;
             }
         }
 
@@ -381,7 +380,7 @@ namespace PelriRia.XlDuplicatesFinder
             // The registration button is only shown while the add-in is unregistered.
             if (AddinManager.IsRegistred)
             {
-                button1.Visible = false;
+                buttonRegister.Visible = false;
             }
 
             this.helpToolStripMenuItem.Text = DuplicatesFinder.Help;
@@ -441,10 +440,9 @@ namespace PelriRia.XlDuplicatesFinder
             }
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void HasHeader_CheckedChanged(object sender, EventArgs e)
         {
-            UserSettings us = UserSettings.Current;
-            us.HasHeader = HasHeader.Checked;
+            UserSettings.Current.HasHeader = HasHeader.Checked;
         }
 
         private void rbDelete_CheckedChanged(object sender, EventArgs e)
@@ -470,8 +468,7 @@ namespace PelriRia.XlDuplicatesFinder
         {
             if (rbHide.Checked)
             {
-                UserSettings us = UserSettings.Current;
-                us.Action = Action.Hide;
+                UserSettings.Current.Action = Action.Hide;
 
                 deleteSettings.Visible = false;
                 hideSettings.Visible = true;
@@ -483,8 +480,7 @@ namespace PelriRia.XlDuplicatesFinder
         {
             if (rbStyle.Checked)
             {
-                UserSettings us = UserSettings.Current;
-                us.Action = Action.ChangeStyle;
+                UserSettings.Current.Action = Action.ChangeStyle;
 
                 deleteSettings.Visible = false;
                 hideSettings.Visible = false;
@@ -498,8 +494,7 @@ namespace PelriRia.XlDuplicatesFinder
         /// </summary>
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            UserSettings us = UserSettings.Current;
-            us.Save();
+            UserSettings.Current.Save();
         }
 
         private void altTextButton_Click(object sender, EventArgs e)
@@ -522,7 +517,7 @@ namespace PelriRia.XlDuplicatesFinder
             AddinManager.Homepage();
         }
 
-        private void russainToolStripMenuItem_Click(object sender, EventArgs e)
+        private void languageMenuItem_Click(object sender, EventArgs e)
         {
             // Shared by both language items; the culture code comes from each item's Tag ("ru" or
             // "en"), so a new language item needs its Tag set.
@@ -534,14 +529,14 @@ namespace PelriRia.XlDuplicatesFinder
             AddinManager.About();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonRegister_Click(object sender, EventArgs e)
         {
             // Registration may fail or be cancelled, so the button is hidden only once IsRegistred
             // confirms it.
             AddinManager.Register();
             if (AddinManager.IsRegistred)
             {
-                button1.Visible = false;
+                buttonRegister.Visible = false;
             }
         }
 

@@ -120,7 +120,7 @@ namespace PelriRia.XlDuplicatesFinder {
             this.buttonFontColor.Name = "buttonFontColor";
             this.mapiHelpProvider.SetShowHelp(this.buttonFontColor, ((bool)(resources.GetObject("buttonFontColor.ShowHelp"))));
             this.buttonFontColor.UseVisualStyleBackColor = true;
-            this.buttonFontColor.Click += new System.EventHandler(this.button1_Click);
+            this.buttonFontColor.Click += new System.EventHandler(this.buttonFontColor_Click);
             // 
             // checkBoxFont
             // 
@@ -304,9 +304,9 @@ namespace PelriRia.XlDuplicatesFinder {
         }
 
         /// <summary>
-        /// Picks the font colour. It is wired to buttonFontColor, not to a control named button1.
+        /// Picks the font colour.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonFontColor_Click(object sender, EventArgs e)
         {
             UserSettings settings = UserSettings.Current;
 
