@@ -21,18 +21,18 @@ namespace PelriRia.XlDuplicatesFinder.Tests
     using Strings = PelriRia.XlDuplicatesFinder.Resources.DuplicatesFinder;
 
     /// <summary>
-    /// Each job of the plan from its start: the host's calls on Connect (connect, ribbon callbacks,
+    /// Each task of the add-in from its start: the host's calls on Connect (connect, ribbon callbacks,
     /// command bar, disconnect), the dialogs answered as a user would, the sheet checked afterwards.
     /// </summary>
     [Collection("add-in")]
-    public class JobTests
+    public class AddinTests
     {
-        public JobTests()
+        public AddinTests()
         {
             Addin.Reset();
         }
 
-        // Job 1, 2 and 12: the first start shows the wizard; its trial connects and the ribbon loads.
+        // The first start shows the wizard; its trial connects and the ribbon loads.
         [Fact]
         public void FirstStartTrialConnectsLoadsRibbonAndUnloads()
         {
@@ -59,7 +59,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Null(AddinManager.CurrentApplication);
         }
 
-        // Job 1 and 2: no licence and the wizard closed leave the add-in unconnected, with no ribbon.
+        // No licence and the wizard closed leave the add-in unconnected, with no ribbon.
         [Fact]
         public void WizardClosedLeavesAddinUnconnected()
         {
@@ -71,7 +71,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal("", connect.GetCustomUI("Microsoft.Excel.Workbook"));
         }
 
-        // Job 2: a trial past its 20 days shows the end wizard and the add-in stays unconnected.
+        // A trial past its 20 days shows the end wizard and the add-in stays unconnected.
         [Fact]
         public void TrialPastItsDaysShowsEndWizard()
         {
@@ -84,7 +84,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal("", connect.GetCustomUI("Microsoft.Excel.Workbook"));
         }
 
-        // Job 2: Register shows the registration dialog, which refuses the code.
+        // Register shows the registration dialog, which refuses the code.
         [Fact]
         public void RegisterRefusesCode()
         {
@@ -112,7 +112,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.True(connect.GetRegistrationVisible(new RibbonControl("Register")));
         }
 
-        // Job 3: unregistered, the duplicate rows are deleted and a message tells of the limit.
+        // Unregistered, the duplicate rows are deleted and a message tells of the limit.
         [Fact]
         public void DuplicateRowsDeleted()
         {
@@ -125,7 +125,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal(new[] { "a,1", "b,2", "c,3" }, Sheet.Rows(app));
         }
 
-        // Job 3: the selection checks, several areas and no workbook, each with its message.
+        // The selection checks, several areas and no workbook, each with its message.
         [Fact]
         public void DuplicateRowsChecksSelection()
         {
@@ -143,7 +143,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Contains(Strings.WorkbookMissing, seen[0]);
         }
 
-        // Job 4: unregistered, the duplicate column is hidden and a message tells of the limit.
+        // Unregistered, the duplicate column is hidden and a message tells of the limit.
         [Fact]
         public void DuplicateColumnsHidden()
         {
@@ -159,7 +159,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal(new[] { "a,b,a", "1,2,1" }, Sheet.Rows(app));
         }
 
-        // Job 5: registered (by the test's own call), the duplicate row gets the font, font colour and fill.
+        // Registered (by the test's own call), the duplicate row gets the font, font colour and fill.
         [Fact]
         public void ChangeStyleFormatsDuplicates()
         {
@@ -188,7 +188,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal(new[] { "a,1", "b,2", "a,1" }, Sheet.Rows(app));
         }
 
-        // Job 6: the settings dialog saves on close (Cancel too), and the next start reads them back.
+        // The settings dialog saves on close (Cancel too), and the next start reads them back.
         [Fact]
         public void SettingsSavedOnCloseAndReadAtNextStart()
         {
@@ -210,7 +210,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal(Action.Hide, UserSettings.Current.RowAction);
         }
 
-        // Job 7: the language switch shows its message, and the next start is Russian.
+        // The language switch shows its message, and the next start is Russian.
         [Fact]
         public void LanguageSwitchRussianAtNextStart()
         {
@@ -227,7 +227,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.Equal("Повторяющиеся строки", Strings.DuplicateRows);
         }
 
-        // Job 8: About opens and closes.
+        // About opens and closes.
         [Fact]
         public void AboutOpensAndCloses()
         {
@@ -239,7 +239,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Visible);
         }
 
-        // Job 9: Help and the licence page go to the help viewer, the homepage to the shell's opener.
+        // Help and the licence page go to the help viewer, the homepage to the shell's opener.
         [Fact]
         public void HelpLicenseAndHomepageStartPrograms()
         {
@@ -256,7 +256,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             connect.OnUrlOpen(new RibbonControl("Homepage"));
         }
 
-        // Job 10 and 12: Excel 2003 gets the command bar; its button runs the job, and the bar's place
+        // Excel 2003 gets the command bar; its button runs the command, and the bar's place
         // is saved on disconnect and restored at the next start.
         [Fact]
         public void Excel2003CommandBarRunsRowsAndKeepsItsPlace()
@@ -289,7 +289,7 @@ namespace PelriRia.XlDuplicatesFinder.Tests
             Disconnect(connect);
         }
 
-        // Job 11: F1 on a control of the settings dialog (GetHelpString) puts its help into the super tooltip.
+        // F1 on a control of the settings dialog (GetHelpString) puts its help into the super tooltip.
         [Fact]
         public void F1ShowsHelpAsToolTip()
         {
