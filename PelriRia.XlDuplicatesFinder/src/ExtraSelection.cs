@@ -17,7 +17,7 @@ namespace PelriRia.XlDuplicatesFinder {
         private List<int> _source = new List<int>();
         private List<int> _target = new List<int>();
         /// <summary>
-        /// Never read or written in the code shown.
+        /// Not used.
         /// </summary>
         private List<string> targetKeys = new List<string>();
 
