@@ -1,7 +1,6 @@
 namespace PelriRia.XlDuplicatesFinder
 {
     using System;
-    using System.ComponentModel;
     using System.Diagnostics;
     using System.Globalization;
     using System.IO;

@@ -2,7 +2,6 @@ namespace PelriRia.XlDuplicatesFinder
 {
     using System;
     using System.ComponentModel;
-    using System.Drawing;
     using System.Resources;
     using System.Windows.Forms;
     using PelriRia.XlDuplicatesFinder.Resources;
